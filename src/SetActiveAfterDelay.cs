@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class SetActiveAfterDelay : MonoBehaviour
+{
+	public bool targetState = true;
+	public float delay = 3f;
+	public bool selfDestructWhenDone = true;
+	public bool useUnscaledTime = true;
+	public GameObject objectToActivate;
+	float timer = 0;
+
+	void Update ()
+	{
+		// Fires once until Reset rearms it.
+		if (timer >= delay)
+			return;
+
+		// Unscaled time keeps counting while Time.timeScale is zero.
+		timer += useUnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+		if (timer >= delay) {
+			objectToActivate.SetActive (targetState);
+			if (selfDestructWhenDone) {
+				Destroy (gameObject);
+			}
+		}
+	}
+
+	public void Reset ()
+	{
+		timer = 0;
+	}
+}
