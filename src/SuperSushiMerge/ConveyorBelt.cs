@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using HFramework.Scripts.Async;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace SuperSushiMerge
 {

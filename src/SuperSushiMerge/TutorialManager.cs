@@ -35,6 +35,7 @@ namespace SuperSushiMerge
 			BuySushiFromShop,
 			CloseShop,
 			Finished,
+			None,
 		}
 
 		public TutorialHand tutorialHand;
