@@ -25,8 +25,8 @@ namespace SuperSushiMerge
 		{
 			TutorialManager.Step currentStep = TutorialManager.GetInstance().GetCurrentStep();
 			bool tutorialCompleted =  TutorialManager.GetInstance().IsTutorialCompleted();
-			// During the tutorial only the box-related steps or no step allow opening.
-			bool tutorialStepOK = currentStep == TutorialManager.Step.None || currentStep == TutorialManager.Step.GenerateBoxes || currentStep == TutorialManager.Step.TapGeneratedBox1 || currentStep == TutorialManager.Step.TapGeneratedBox2;
+			// During the tutorial only the box-related steps allow opening.
+			bool tutorialStepOK = currentStep == TutorialManager.Step.TapBox || currentStep == TutorialManager.Step.GenerateBoxes || currentStep == TutorialManager.Step.TapGeneratedBox1 || currentStep == TutorialManager.Step.TapGeneratedBox2;
 
 			if(!tutorialCompleted && !tutorialStepOK)
 				return;

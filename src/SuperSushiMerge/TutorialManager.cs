@@ -35,7 +35,6 @@ namespace SuperSushiMerge
 			BuySushiFromShop,
 			CloseShop,
 			Finished,
-			None,
 		}
 
 		public TutorialHand tutorialHand;
