@@ -8,23 +8,10 @@ using Xunit;
 /// <summary>Job 26: the game's small components, each in a small scene of its own.</summary>
 public class ComponentTests
 {
-    static T Build<T>(System.Action<GameObject> setUp = null) where T : Component
-    {
-        T component = null;
-        Player.Exceptions.Clear();
-        Player.LoadScene("Test", () =>
-        {
-            var go = new GameObject("Subject");
-            setUp?.Invoke(go);
-            component = go.GetComponent<T>() ?? go.AddComponent<T>();
-        });
-        return component;
-    }
-
     [Fact]
     public void ObjectPoolCopiesThePrefabWithReferencesIntoEachCopyAndExpiresThem()
     {
-        ObjectPool pool = Build<ObjectPool>(go =>
+        ObjectPool pool = Game.Build<ObjectPool>(go =>
         {
             var holder = new GameObject("Holder");
             holder.SetActive(false);
@@ -54,7 +41,7 @@ public class ComponentTests
     public void CanvasAnimStepsItsFramesAndPingPongs()
     {
         var frames = new[] { new Sprite("a"), new Sprite("b"), new Sprite("c") };
-        CanvasAnim anim = Build<CanvasAnim>(go =>
+        CanvasAnim anim = Game.Build<CanvasAnim>(go =>
         {
             CanvasAnim a = go.AddComponent<CanvasAnim>();
             a.frames = frames;
@@ -77,7 +64,7 @@ public class ComponentTests
     public void SetActiveAfterDelayActivatesAndDestroysItself()
     {
         GameObject target = null;
-        SetActiveAfterDelay delay = Build<SetActiveAfterDelay>(go =>
+        SetActiveAfterDelay delay = Game.Build<SetActiveAfterDelay>(go =>
         {
             target = new GameObject("Target");
             target.SetActive(false);
@@ -98,7 +85,7 @@ public class ComponentTests
     public void InstantiatePrefabReplacesItself()
     {
         GameObject prefab = null;
-        InstantiatePrefab spawner = Build<InstantiatePrefab>(go =>
+        InstantiatePrefab spawner = Game.Build<InstantiatePrefab>(go =>
         {
             prefab = new GameObject("Thing");
             prefab.SetActive(false);
@@ -117,7 +104,7 @@ public class ComponentTests
     public void FollowersTrackTheirTargets()
     {
         Transform target = null;
-        FollowTransform follow = Build<FollowTransform>(go =>
+        FollowTransform follow = Game.Build<FollowTransform>(go =>
         {
             target = new GameObject("Target").transform;
             go.AddComponent<FollowTransform>().target = target;
@@ -134,7 +121,7 @@ public class ComponentTests
     public void FollowCanvasTransformTakesTheTargetAsAScreenPoint()
     {
         RectTransform target = null;
-        FollowCanvasTransform follow = Build<FollowCanvasTransform>(go =>
+        FollowCanvasTransform follow = Game.Build<FollowCanvasTransform>(go =>
         {
             target = (RectTransform)new GameObject("Target").transform;
             go.AddComponent<FollowCanvasTransform>().target = target;
@@ -150,7 +137,7 @@ public class ComponentTests
     public void ReparentObjectMovesAndReturnsKeepingThePosition()
     {
         Transform thing = null, target = null, home = null;
-        ReparentObject reparent = Build<ReparentObject>(go =>
+        ReparentObject reparent = Game.Build<ReparentObject>(go =>
         {
             home = new GameObject("Home").transform;
             thing = new GameObject("Thing").transform;
@@ -174,7 +161,7 @@ public class ComponentTests
     [Fact]
     public void SimpleMoveBobsAndLerpsBackToItsBase()
     {
-        SimpleMove move = Build<SimpleMove>(go =>
+        SimpleMove move = Game.Build<SimpleMove>(go =>
         {
             SimpleMove m = go.AddComponent<SimpleMove>();
             m.bounce = true;
@@ -194,7 +181,7 @@ public class ComponentTests
     [Fact]
     public void NicerGridLayoutGroupCentresRowsOfActiveChildren()
     {
-        NicerGridLayoutGroup grid = Build<NicerGridLayoutGroup>(go =>
+        NicerGridLayoutGroup grid = Game.Build<NicerGridLayoutGroup>(go =>
         {
             for (int i = 0; i < 5; i++)
             {
@@ -218,7 +205,7 @@ public class ComponentTests
     [Fact]
     public void AudioManagerRestartsOnlyWhatWasPlayingAfterAPause()
     {
-        AudioManager audio = Build<AudioManager>(go =>
+        AudioManager audio = Game.Build<AudioManager>(go =>
         {
             AudioManager a = go.AddComponent<AudioManager>();
             a.music = go.AddComponent<AudioSource>();

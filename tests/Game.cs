@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
+using HFramework.API;
 using SuperSushiMerge;
 using UnityEngine;
 using Xunit;
@@ -27,7 +28,33 @@ public static class Game
         Player.Frame();
     }
 
-    /// <summary>Runs the commands as typed, "wait" letting game time pass; returns what they printed.</summary>
+    /// <summary>Starts with the tutorial finished and the save that edit makes, as the program loads it.</summary>
+    public static void StartAfterTutorial(Action<SaveData> edit = null)
+    {
+        Start(() =>
+        {
+            PlayerPrefs.SetInt(Reg.PREFS_KEY_TUTORIAL_FINISHED, 1);
+            var save = new SaveData { moneyHard = 0 };
+            edit?.Invoke(save);
+            PlayerPrefs.SetString(GameplayService.CUSTOM_SAVE_PREFS_KEY, JsonUtility.ToJson(save));
+        });
+    }
+
+    /// <summary>A small scene of its own holding the component that setUp adds or leaves to add.</summary>
+    public static T Build<T>(Action<GameObject> setUp = null) where T : Component
+    {
+        T component = null;
+        Player.Exceptions.Clear();
+        Player.LoadScene("Test", () =>
+        {
+            var go = new GameObject("Subject");
+            setUp?.Invoke(go);
+            component = go.GetComponent<T>() ?? go.AddComponent<T>();
+        });
+        return component;
+    }
+
+    /// <summary>Runs the commands as a player types them, a tenth of a second apart, "wait" letting game time pass; returns what they printed.</summary>
     public static string Run(params string[] commands)
     {
         TextWriter console = Console.Out;
@@ -36,8 +63,9 @@ public static class Game
         try
         {
             foreach (string command in commands)
-                Player.Advance(Player.Execute(command));
-            Player.Frame();
+            {
+                Player.Advance(Player.Execute(command) + 0.1f);
+            }
         }
         finally
         {
@@ -57,6 +85,16 @@ public static class Game
     }
 
     public static string Box() => SlotWith(s => s.GetSushiBox() != null);
-    public static string Sushi(int tier) => SlotWith(s => s.GetSushiPiece() != null && s.GetSushiPiece().GetTier() == tier && !s.GetSushiPiece().IsOnBelt());
+    public static string Sushi(int tier, int skip = 0) => SlotWith(s => s.GetSushiPiece() != null && s.GetSushiPiece().GetTier() == tier && !s.GetSushiPiece().IsOnBelt() && skip-- == 0);
+
+    public static int Count(Func<Slot, bool> holds) => Slots.Count(s => s.gameObject.activeSelf && holds(s));
+
+    public static bool Visible(PopupsManager.Type popup) => PopupsManager.GetInstance().IsPopupVisible(popup);
+
+    public static string[] Repeat(int times, string command) => Enumerable.Repeat(command, times).ToArray();
+
+    public static string Text(string path) => Player.FindPath(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    public static bool Active(string path) => Player.FindPath(path).activeInHierarchy;
     public static string Free() => SlotWith(s => s.IsFree());
 }
