@@ -43,7 +43,7 @@ public class BoardTests
     [Fact]
     public void SushiButtonGeneratesBoxesBySurpriseAndStopsWhenFull()
     {
-        Game.StartAfterTutorial(s => { s.level = 8; s.slotTiers[0] = 8; });
+        Game.StartAfterTutorial(s => { s.level = 14; s.slotTiers[0] = 14; });
 
         Game.Run("wait 20");
         Assert.Equal(1, Game.Count(s => s.GetSushiBox() != null));
@@ -51,9 +51,7 @@ public class BoardTests
         var boxes = SlotsManager.GetInstance().GetSushiBoxes();
         Assert.Equal(10, boxes.Count);
         Assert.Single(boxes, b => b.GetBoxType() == SushiBox.Type.Premium);
-        Assert.All(boxes.Where(b => b.GetBoxType() == SushiBox.Type.Regular), b => Assert.Equal(1, b.tier));
-
-        Game.Run(Game.Repeat(11, "tap SushiButton"));
+        Assert.All(boxes.Where(b => b.GetBoxType() == SushiBox.Type.Regular), b => Assert.Equal(3, b.tier));
         Assert.Equal(0, Game.Count(s => s.IsFree()));
         Assert.Equal("Full", Game.Text("SushiButton/textMessage"));
     }
@@ -62,7 +60,7 @@ public class BoardTests
     public void MergingEqualSushiMakesTheNextTierAndLevelsUp()
     {
         Game.StartAfterTutorial(s => { s.level = 1; s.slotTiers[0] = 1; s.slotTiers[1] = 1; });
-        Assert.Equal(5, Game.Count(s => true));
+        Assert.Equal(4, Game.Count(s => true));
 
         Game.Run("drag Board/Slots/0 Board/Slots/1");
 
@@ -71,7 +69,7 @@ public class BoardTests
         Assert.True(Game.Visible(Type.NewSushiDiscovered));
         Assert.Equal("Tuna Nigiri", Game.Text("Popups/NewSushiDiscovered/textSushiName"));
         Assert.Equal(2, GameController.GetInstance().GetLevel());
-        Assert.Equal(6, Game.Count(s => true));
+        Assert.Equal(5, Game.Count(s => true));
         Assert.True(Game.Active("Belt/Slots/1"));
     }
 

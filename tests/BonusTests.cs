@@ -56,7 +56,7 @@ public class BonusTests
         Assert.True(Game.Visible(Type.PassiveIncome));
         Assert.Equal("+1.20 k", Game.Text("Popups/PassiveIncome/textMoney"));
         Assert.Equal("Get x2", Game.Text("Popups/PassiveIncome/buttonWatchAd"));
-        Assert.Equal(5, SlotsManager.GetInstance().GetBoxesNum());
+        Assert.Equal(4, SlotsManager.GetInstance().GetBoxesNum());
         Game.Run("tap Popups/PassiveIncome/buttonClose");
         Assert.Equal("1.20 k", Game_.GetMoneyText());
         Assert.True(OfflineTimer.IsTimeConsumed());

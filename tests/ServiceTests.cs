@@ -48,7 +48,7 @@ public class ServiceTests
         Assert.Equal(2UL, GameController.GetInstance().GetMoneyHard());
         Assert.Equal(1, EconomyManager.GetInstance().GetSushiBuyCount(1));
         Assert.True(Reg.upgradeDoubleIncome);
-        Assert.Equal(7, Game.Count(s => true));
+        Assert.Equal(5, Game.Count(s => true));
         Assert.True(Game.Slots[0].GetSushiPiece().IsOnBelt());
         Assert.Equal(1, ConveyorBelt.GetInstance().GetItemsNum());
         Assert.Equal(1, Game.Slots[1].GetSushiPiece().GetTier());

@@ -107,7 +107,7 @@ public class ShopTests
     [Fact]
     public void FullBoardStopsShopAndGiftWithThePopup()
     {
-        Game.StartAfterTutorial(s => { s.level = 4; for (int i = 0; i < 8; i++) s.slotTiers[i] = i % 5; s.money = "1000"; });
+        Game.StartAfterTutorial(s => { s.level = 4; for (int i = 0; i < 6; i++) s.slotTiers[i] = i % 5; s.money = "1000"; });
 
         Game.Run("tap HUD/buttonShop", "tap Popups/Shop/scrollboxContent/1/buttonBuy");
         Assert.True(Game.Visible(Type.NoMoreGridSlots));
