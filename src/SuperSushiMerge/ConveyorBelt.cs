@@ -228,15 +228,15 @@ namespace SuperSushiMerge
         {
             for (int i = 0; i < slots.Length; ++i)
             {
-                // Returns the slot before the first inactive one, or the second to last slot when
-                // all are active.
-                if (i == slots.Length - 1 || (i > 0 && !slots[i].gameObject.activeSelf))
+                // Returns the slot before the first inactive one, or the last slot when all are
+                // active.
+                if (i > 0 && !slots[i].gameObject.activeSelf)
                 {
                     return slots[i - 1].transform;
                 }
             }
 
-            return null;
+            return slots.Length > 0 ? slots[slots.Length - 1].transform : null;
         }
 
         public void SetSlotsAvailable(int value)

@@ -339,12 +339,12 @@ namespace SuperSushiMerge
                 // The payout is capped at the economy's passive income limit, so a very long
                 // absence pays the same as the limit.
                 secondsInactive = Mathf.Clamp(secondsInactive, 0, EconomyManager.GetInstance().GetPassiveIncomeLimit());
+                happyHourTime = Mathf.Min(happyHourTime, secondsInactive);
                 ulong incomePerSecond = (ulong)(ConveyorBelt.GetInstance().GetMoneyPerSecond() * EconomyManager.GetInstance().GetPassiveIncomeMultiplier());
 
                 // Offline seconds spent inside happy hour are taken out here and paid again in the
-                // loop below with their multiplier. If the unconsumed happy-hour seconds exceed
-                // the clamped inactive seconds, this ulong subtraction wraps around to a huge
-                // value.
+                // loop below with their multiplier; they are capped at the clamped inactive
+                // seconds above, so this subtraction cannot wrap.
                 ulong sushiMoney = ((ulong)secondsInactive - (ulong)happyHourTime) * incomePerSecond;
 
                 // add happy hour money

@@ -151,15 +151,14 @@ namespace SuperSushiMerge
 		{
 			for(int i = 0; i < slots.Length; i ++)
 			{
-				// Returns the slot before the first inactive one, or the one before the final slot
-				// when all are active, never the final slot itself; returns null only when the
-				// array has one or no slots.
-				if(i == slots.Length - 1 || (!slots[i].gameObject.activeSelf && i > 0))
+				// Returns the slot before the first inactive one, or the final slot when all are
+				// active; returns null only when the array is empty.
+				if(!slots[i].gameObject.activeSelf && i > 0)
 				{
 					return slots[i - 1];
 				}
 			}
-			return null;
+			return slots.Length > 0 ? slots[slots.Length - 1] : null;
 		}
 
 		public Transform GetDynamicContainer()
@@ -410,13 +409,16 @@ namespace SuperSushiMerge
 		}
 
 		/// <summary>
-		/// Stuck means every slot, active or not, holds a piece and no two share a tier; any empty
+		/// Stuck means every active slot holds a piece and no two share a tier; any empty active
 		/// slot ends the check early.
 		/// </summary>
 		public bool IsPlayerStuck()
 		{
 			for(int i = 0; i < slots.Length; i ++)
 			{
+				if(!slots[i].gameObject.activeSelf)
+					continue;
+
 				SushiPiece sushi = slots[i].GetSushiPiece();
 
 				// Boxes count as empty here because only pieces are inspected.
