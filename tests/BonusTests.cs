@@ -34,24 +34,10 @@ public class BonusTests
         Assert.Empty(NotificationManager.Scheduled);
     }
 
-    static void StartAway(int seconds, System.Action<SaveData> edit = null)
-    {
-        Game.StartAfterTutorial(s =>
-        {
-            s.level = 2;
-            s.slotTiers[0] = 2;
-            s.itemOnBelt[0] = true;
-            s.moneyHard = 1;
-            edit?.Invoke(s);
-            PlayerPrefs.SetInt("offline_time_consumed", 0);
-            PlayerPrefs.SetInt("last_remembered_time", Utils.GetEpochTime() - seconds);
-        });
-    }
-
     [Fact]
     public void OfflineIncomeWelcomesBackWithMoneyAndBoxes()
     {
-        StartAway(300);
+        Game.StartAway(300, 0, s => s.moneyHard = 1);
 
         Assert.True(Game.Visible(Type.PassiveIncome));
         Assert.Equal("+1.20 k", Game.Text("Popups/PassiveIncome/textMoney"));
@@ -61,7 +47,7 @@ public class BonusTests
         Assert.Equal("1.20 k", Game_.GetMoneyText());
         Assert.True(OfflineTimer.IsTimeConsumed());
 
-        StartAway(119);
+        Game.StartAway(119);
         Assert.False(Game.Visible(Type.PassiveIncome));
         Assert.True(OfflineTimer.IsTimeConsumed());
     }
@@ -69,14 +55,14 @@ public class BonusTests
     [Fact]
     public void OfflineIncomeIsDoubledByAdOrHardCurrency()
     {
-        StartAway(300);
+        Game.StartAway(300, 0, s => s.moneyHard = 1);
         Game.Run("tap Popups/PassiveIncome/buttonWatchAd", "wait 1.2");
         Assert.True(Game.Visible(Type.FreeCoins));
         Assert.Equal("+2.40 k", Game.Text("Popups/FreeCoins/textCoins"));
         Game.Run("tap Popups/FreeCoins/buttonClaim");
         Assert.Equal("2.40 k", Game_.GetMoneyText());
 
-        StartAway(300);
+        Game.StartAway(300, 0, s => s.moneyHard = 1);
         Game.Run("tap Popups/PassiveIncome/buttonWatchUpgradeHC", "tap Popups/FreeCoins/buttonClaim");
         Assert.Equal("2.40 k", Game_.GetMoneyText());
         Assert.Equal(0UL, Game_.GetMoneyHard());

@@ -8,15 +8,7 @@ public class FaultTests
     [Fact]
     public void OfflinePayoutCountsNoMoreHappyHourSecondsThanTheAbsence()
     {
-        Game.StartAfterTutorial(s =>
-        {
-            s.level = 2;
-            s.slotTiers[0] = 2;
-            s.itemOnBelt[0] = true;
-            PlayerPrefs.SetInt("happy_hour_uncosumed_seconds", 220);
-            PlayerPrefs.SetInt("offline_time_consumed", 0);
-            PlayerPrefs.SetInt("last_remembered_time", Utils.GetEpochTime() - 130);
-        });
+        Game.StartAway(130, 220);
 
         Assert.Equal("+1.04 k", Game.Text("Popups/PassiveIncome/textMoney"));
     }

@@ -40,6 +40,21 @@ public static class Game
         });
     }
 
+    /// <summary>Starts after the tutorial with a tier-2 sushi on the belt, back from an absence that happy hour covered for the given seconds.</summary>
+    public static void StartAway(int seconds, int happyHourSeconds = 0, Action<SaveData> edit = null)
+    {
+        StartAfterTutorial(s =>
+        {
+            s.level = 2;
+            s.slotTiers[0] = 2;
+            s.itemOnBelt[0] = true;
+            edit?.Invoke(s);
+            PlayerPrefs.SetInt("happy_hour_uncosumed_seconds", happyHourSeconds);
+            PlayerPrefs.SetInt("offline_time_consumed", 0);
+            PlayerPrefs.SetInt("last_remembered_time", Utils.GetEpochTime() - seconds);
+        });
+    }
+
     /// <summary>A small scene of its own holding the component that setUp adds or leaves to add.</summary>
     public static T Build<T>(Action<GameObject> setUp = null) where T : Component
     {

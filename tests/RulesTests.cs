@@ -200,15 +200,7 @@ public class RulesTests
     [Fact]
     public void PassiveIncomeIsCappedAndPaysHappyHourChunksWithTheirMultipliers()
     {
-        Game.StartAfterTutorial(s =>
-        {
-            s.level = 2;
-            s.slotTiers[0] = 2;
-            s.itemOnBelt[0] = true;
-            PlayerPrefs.SetInt("happy_hour_uncosumed_seconds", 300);
-            PlayerPrefs.SetInt("offline_time_consumed", 0);
-            PlayerPrefs.SetInt("last_remembered_time", Utils.GetEpochTime() - 7200);
-        });
+        Game.StartAway(7200, 300);
 
         // 3300 plain seconds at 4 a second, then 120, 120 and 60 seconds at x2, x2 and x3.
         Assert.Equal("15.8 k", Game.Text("Popups/PassiveIncome/textMoney").Substring(1));
