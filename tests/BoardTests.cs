@@ -100,7 +100,7 @@ public class BoardTests
         Assert.Equal("16/sec", Game.Text("HUD/textMoneyPerSecond"));
 
         Game.Run("wait 4");
-        while (Player.FindPath("Particles/TextPool").GetComponentsInChildren<FloatingText>().Length == 0)
+        for (int i = 0; i < 60 && Player.FindPath("Particles/TextPool").GetComponentsInChildren<FloatingText>().Length == 0; i++)
             Player.Frame();
         Assert.Equal("patron_eating", Player.FindPath("Patron").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Equal("0", game.GetMoneyText());

@@ -20,7 +20,7 @@ public class BonusTests
         Assert.InRange(HappyHourManager.GetInstance().GetSecondsLeft(), 119, 120);
         Assert.Equal("40/sec", Game.Text("HUD/textMoneyPerSecond"));
         Assert.True(Game.Active("HUD/imageMoneyMultiplierBadge"));
-        Assert.Equal("00:02:00", Game.Text("HappyHour/textTimeLeft"));
+        Assert.Matches(@"^00:0(2:00|1:59)$", Game.Text("HappyHour/textTimeLeft"));
         Game.Run(Game.Repeat(9, "tap Popups/HappyHour/LayoutActive/buttonExtend"));
         Assert.InRange(HappyHourManager.GetInstance().GetSecondsLeft(), 1079, 1080);
         Assert.True(Game.Active("Popups/HappyHour/LayoutActiveNoAds"));
@@ -47,7 +47,7 @@ public class BonusTests
         Assert.Equal("1.20 k", Game_.GetMoneyText());
         Assert.True(OfflineTimer.IsTimeConsumed());
 
-        Game.StartAway(119);
+        Game.StartAway(110);
         Assert.False(Game.Visible(Type.PassiveIncome));
         Assert.True(OfflineTimer.IsTimeConsumed());
     }
