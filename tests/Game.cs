@@ -111,5 +111,4 @@ public static class Game
     public static string Text(string path) => Player.FindPath(path).GetComponent<TMPro.TextMeshProUGUI>().text;
 
     public static bool Active(string path) => Player.FindPath(path).activeInHierarchy;
-    public static string Free() => SlotWith(s => s.IsFree());
 }

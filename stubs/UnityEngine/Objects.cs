@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Player.Destroy(obj);
 
-        public override string ToString() => name;
     }
 
     public class GameObject : Object
@@ -43,8 +42,6 @@ namespace UnityEngine
         public Transform transform { get; }
 
         public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -176,7 +173,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopAllCoroutines() => coroutines.Clear();
     }
 
     public class Coroutine
@@ -195,7 +191,7 @@ namespace UnityEngine
     }
 
     /// <summary>Position is the parent's position plus the parent's world scale times localPosition; rotation does not move children.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -203,11 +199,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 
@@ -220,8 +212,6 @@ namespace UnityEngine
             parentTransform.children.Remove(this);
             parentTransform.children.Add(this);
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 lossyScale => parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
@@ -291,7 +281,6 @@ namespace UnityEngine
     /// <summary>Keeps the playing state only; there is no sound device.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
 
@@ -300,11 +289,10 @@ namespace UnityEngine
         public void Pause() => isPlaying = false;
     }
 
+    /// <summary>Nothing is drawn, so playing shows nothing.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public class Material

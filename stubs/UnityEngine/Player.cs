@@ -29,6 +29,12 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static bool quitRequested;
 
+        /// <summary>Each command with the number of arguments it takes.</summary>
+        static readonly Dictionary<string, int> Arguments = new Dictionary<string, int>
+        {
+            ["tap"] = 1, ["drag"] = 2, ["wait"] = 1, ["show"] = 0, ["pause"] = 0, ["resume"] = 0, ["quit"] = 0,
+        };
+
         // Scenes and roots
 
         internal static void AddRoot(GameObject go)
@@ -165,7 +171,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends an application message (OnApplicationQuit, OnApplicationFocus, OnApplicationPause) to every live behaviour.</summary>
-        public static void Broadcast(string message, params object[] args)
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour m in AllBehaviours())
             {
@@ -427,8 +433,7 @@ namespace UnityEngine
             if (words.Count == 0)
                 return 0;
             string command = words[0];
-            int args = command switch { "tap" => 1, "drag" => 2, "wait" => 1, _ => 0 };
-            if (words.Count != args + 1 || !new[] { "tap", "drag", "wait", "show", "pause", "resume", "quit" }.Contains(command))
+            if (!Arguments.TryGetValue(command, out int args) || words.Count != args + 1)
             {
                 Console.WriteLine("Unknown command: " + line.Trim() + " (tap PATH, drag PATH TARGET, wait SECONDS, show, pause, resume, quit)");
                 return 0;
