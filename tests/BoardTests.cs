@@ -126,6 +126,6 @@ public class BoardTests
         Game.Run("drag Board/Slots/0 TrashBin", "wait 0.6");
 
         Assert.True(Game.Slots[0].IsFree());
-        Assert.Equal("150", GameController.GetInstance().GetMoneyText());
+        Assert.Equal("75", GameController.GetInstance().GetMoneyText());
     }
 }

@@ -69,7 +69,7 @@ public class BonusTests
     }
 
     /// <summary>Lets rare objects come, clearing the other kind away, until the one asked for flies.</summary>
-    static void WaitFor(string path)
+    internal static void WaitFor(string path)
     {
         for (int i = 0; i < 10 && !Game.Active(path); i++)
         {

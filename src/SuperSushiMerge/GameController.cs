@@ -681,6 +681,7 @@ namespace SuperSushiMerge
             if(income <= 0) {
                 income = EconomyManager.GetInstance().GetSushiValuePerSecond(piece.GetTier()) / ConveyorBelt.GetInstance().speed;
             }
+            income *= EconomyManager.GetInstance().GetTrashingMoneyMultiplier();
 
             SpawnFloatingMoneyText(income, piece.GetImageTransform().position, 0.6f);
 

@@ -237,8 +237,8 @@ namespace SuperSushiMerge
             else
             {
                 // Same group count with opposite signs: the top differing group decides which
-                // operand is bigger. If all groups match, no branch runs and the result stays a
-                // zero.
+                // operand is bigger. If all groups match, no branch runs and the result is a zero,
+                // trimmed to one group below.
                 for (int i = result.maxIndex - 1; i >= 0; i--)
                 {
                     if (first.values[i] > second.values[i])
@@ -254,6 +254,7 @@ namespace SuperSushiMerge
                         break;
                     }
                 }
+                result.Trim();
             }
             return result;
         }

@@ -66,6 +66,8 @@ namespace SuperSushiMerge {
                 // The multiplied reward is handed to the free-coins popup instead of being added
                 // here; this popup then hides.
                 PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)((float)money * EconomyManager.GetInstance().GetWelcomeBackHardCurrencyMultiplier()));
+                OfflineTimer.SetTimeConsumed(true);
+                HappyHourManager.GetInstance().SetInactiveSecondsConsumed();
                 PopupsManager.GetInstance().HidePopup(this);
             }
         }
@@ -102,6 +104,8 @@ namespace SuperSushiMerge {
         private void OnAdFinished(bool success) {
             if(success) {
                 PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)((float)money * EconomyManager.GetInstance().GetWelcomeBackAdMultiplier()));
+                OfflineTimer.SetTimeConsumed(true);
+                HappyHourManager.GetInstance().SetInactiveSecondsConsumed();
             }else {
                 AddEarnedMoney(money);
             }

@@ -77,7 +77,8 @@ namespace SuperSushiMerge
 		    {
 			    ufo.Reset();
 			    // The object is shown only when SpawnUfo has allowed it since the last showing;
-			    // otherwise the request is dropped.
+			    // otherwise the request is dropped. An object hidden before it was used is
+			    // allowed again, so it comes back once nothing blocks it.
 			    if (enableUfo)
 			    {
 				    ActivateUfo();
@@ -87,6 +88,7 @@ namespace SuperSushiMerge
 			    else
 			    {
 				    ufo.gameObject.SetActive(false);
+				    nextUfoAllowed = true;
 				    
 			    }
 		    }

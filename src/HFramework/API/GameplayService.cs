@@ -23,6 +23,7 @@ namespace HFramework.API
         {
             customSave = JsonUtility.ToJson(save);
             PlayerPrefs.SetString(CUSTOM_SAVE_PREFS_KEY, customSave);
+            PlayerPrefs.Save();
         }
 
         /// <summary>
