@@ -24,7 +24,7 @@ public class BonusTests
         Game.Run(Game.Repeat(9, "tap Popups/HappyHour/LayoutActive/buttonExtend"));
         Assert.InRange(HappyHourManager.GetInstance().GetSecondsLeft(), 1079, 1080);
         Assert.True(Game.Active("Popups/HappyHour/LayoutActiveNoAds"));
-        Assert.Equal("x6", Game.Text("HappyHour/textIncomeMultiplier"));
+        Assert.Equal("x6", Game.Text("HappyHour/buttonActivate/textIncomeMultiplier"));
 
         Game.Run("pause");
         Assert.Single(NotificationManager.Scheduled);

@@ -26,7 +26,7 @@ public class ShopTests
         Assert.Equal("x5", Game.Text("HUD/textMoneyMultiplier"));
         Assert.True(Game.Active("HUD/imageMoneyMultiplierBadge") && Game.Active("HUD/ufoActivatedIcon"));
         Assert.Equal("40/sec", Game.Text("HUD/textMoneyPerSecond"));
-        Assert.Matches("^0(3:00|2:59)$", Game.Text("HUD/ufoTimeCounter"));
+        Assert.Matches("^0(3:00|2:59)$", Game.Text("HUD/ufoActivatedIcon/ufoTimeCounter"));
     }
 
     [Fact]
