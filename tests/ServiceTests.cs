@@ -1,7 +1,6 @@
 using System;
 using HFramework.API;
 using SuperSushiMerge;
-using TapjoyUnity;
 using TapjoyUnity.Internal.UnityCompat;
 using UnityEngine;
 using Xunit;
@@ -105,7 +104,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TapjoyInitForwardsSceneEventsAndTheSampleAnswersAnEmptyUserId()
+    public void TapjoyInitForwardsSceneEventsAndObtainsTheUserIdFromTheCallbacks()
     {
         Game.Start();
 
@@ -113,6 +112,6 @@ public class ServiceTests
         Assert.Equal("Main", UnityDependency.LastLoaded.name);
         Assert.Equal(1, UnityDependency.sceneCount());
         Assert.Equal("Main", UnityDependency.GetActiveScene().name);
-        Assert.Equal(string.Empty, new TapjoyCallbacksSample().GetFyberUserId());
+        Assert.Equal(string.Empty, ApiBindingAndroid.UserId);
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Tapjoy SDK (not the real SDK): keeps what the game's init hands it and prints
-// the scene events it is told of.
+// Stand-in for the Tapjoy SDK (not the real SDK): keeps what the game's init hands it, prints
+// the scene events it is told of and asks the program's runtime callbacks for the user id.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace TapjoyUnity
@@ -16,11 +17,16 @@ namespace TapjoyUnity.Internal.UnityCompat
     public static class ApiBindingAndroid
     {
         public static bool Installed { get; private set; }
+        public static string UserId { get; private set; }
 
+        /// <summary>Installs the binding, then creates the program's TapjoyRuntimeCallbacks and keeps the user id it answers.</summary>
         public static void Install()
         {
             Installed = true;
             Console.WriteLine("tapjoy: Android binding installed");
+            Type callbacks = typeof(TapjoyRuntimeCallbacks).Assembly.GetTypes().First(t => t.IsSubclassOf(typeof(TapjoyRuntimeCallbacks)) && !t.IsAbstract);
+            UserId = ((TapjoyRuntimeCallbacks)Activator.CreateInstance(callbacks)).GetFyberUserId();
+            Console.WriteLine("tapjoy: user id \"" + UserId + "\"");
         }
     }
 
