@@ -22,7 +22,9 @@ public class RulesTests
     public void HIntCarriesAndBorrowsAcrossGroups()
     {
         Assert.Equal("1000000", (Parse("999999") + 1).ToString());
-        Assert.Equal("999999", (Parse("1000000") - 1).ToString());
+        HInt million = Parse("1000000");
+        Assert.Equal("999999", (million - 1).ToString());
+        Assert.Equal("1000000", million.ToString());
         Assert.Equal("-5", ((HInt)5 - 10).ToString());
         Assert.Equal("500", (Parse("1000") * 0.5).ToString());
         Assert.Equal("7", ((HInt)3 * 2.5).ToString());
@@ -40,6 +42,7 @@ public class RulesTests
         Assert.True(Parse("2001") > Parse("2000"));
         Assert.True(Parse("1500") >= 1500 && Parse("1500") <= 1500);
         Assert.Equal(Parse("42"), HInt.Min(Parse("42"), Parse("420")));
+        Assert.Contains((HInt)1000, new HashSet<HInt> { Parse("1000") });
     }
 
     [Fact]
@@ -121,6 +124,31 @@ public class RulesTests
         Assert.Equal(1, turns);
         tweens.FinishTween(move);
         tweens.RemoveTween(move);
+    }
+
+    [Fact]
+    public void FinishedAndRemovedTweensStopAtTheirEnds()
+    {
+        TweenManager tweens = Game.Build<TweenManager>();
+        Transform waiting = new GameObject("Waiting").transform, moving = new GameObject("Moving").transform;
+        Vector3 end = new Vector3(10, 0);
+
+        tweens.FinishTween(tweens.AddTween(waiting, Tween.Type.Position, Vector3.zero, end, 1f, Interpolation.Linear, Tween.RepeatMode.Once, 0.5f));
+        tweens.AddTween(moving, Tween.Type.Position, Vector3.zero, end, 1f, Interpolation.Linear);
+        Player.Advance(0.5f);
+        tweens.RemoveDelaysFromTransformTweens(moving);
+        Player.Frame();
+        Assert.Equal(end, waiting.position);
+        Assert.InRange(moving.position.x, 4.5f, 6.5f);
+
+        tweens.RemoveAllTweens(true);
+        Assert.Equal(end, moving.position);
+        moving.position = Vector3.zero;
+        tweens.AddTween(waiting, Tween.Type.Scale, Vector3.one, Vector3.one * 2, 1f, Interpolation.Linear, Tween.RepeatMode.Loop, 0, tweens.RemoveTween);
+        tweens.AddTween(waiting, Tween.Type.Rotation, Vector3.zero, end, 5f);
+        Player.Advance(1.2f);
+        Assert.Empty(Player.Exceptions);
+        Assert.Equal(Vector3.zero, moving.position);
     }
 
     [Fact]

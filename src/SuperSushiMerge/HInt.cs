@@ -93,7 +93,10 @@ namespace SuperSushiMerge
             unchecked
             {
                 int hashCode = isPositive.GetHashCode();
-                hashCode = (hashCode * 397) ^ (values != null ? values.GetHashCode() : 0);
+                for (int i = 0; values != null && i < maxIndex; i++)
+                {
+                    hashCode = (hashCode * 397) ^ values[i];
+                }
                 hashCode = (hashCode * 397) ^ maxIndex;
                 return hashCode;
             }
@@ -293,6 +296,8 @@ namespace SuperSushiMerge
                 result.SetDigitWithCheck(i - 2, value);
             }
             result.Trim();
+            // A zero product has no sign.
+            result.isPositive |= result.maxIndex == 1 && result.values[0] == 0;
 
             return result;
         }
@@ -423,6 +428,8 @@ namespace SuperSushiMerge
          * */
         private static void SubstractValues(HInt bigger, HInt smaller, ref HInt result)
         {
+            // Borrows go into a copy of the groups, so the caller's value is not changed.
+            bigger.values = (short[])bigger.values.Clone();
             for (int i = 0; i < result.maxIndex; i++)
             {
                 short value = (short)(bigger.GetValueAt(i) - smaller.GetValueAt(i));

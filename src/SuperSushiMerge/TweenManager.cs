@@ -38,7 +38,8 @@ public class TweenManager : MonoBehaviour
         // while it is being indexed.
         List<Tween> tweensToRemove = new List<Tween>();
 
-        for (int i = 0, imax = tweens.Count; i < imax; ++i)
+        // The count is read each pass, since an onFinished callback may remove tweens.
+        for (int i = 0; i < tweens.Count; ++i)
         {
             Tween tween = tweens[i];
 
@@ -159,8 +160,6 @@ public class TweenManager : MonoBehaviour
 
     void OnDestroy()
     {
-        // This only snaps tweens targeting this manager's own transform to their end values; the
-        // list is not cleared.
         RemoveAllTweens(true);
     }
 
@@ -246,7 +245,7 @@ public class TweenManager : MonoBehaviour
     {
         for (int i = 0, imax = tweens.Count; i < imax; i++)
         {
-            if (tweens[i].target == transform)
+            if (tweens[i].target == transform && tweens[i].delay > 0)
             {
                 // A tiny positive delay still skips one frame of waiting, then resets the timer to
                 // zero on the next update.
@@ -288,12 +287,14 @@ public class TweenManager : MonoBehaviour
         {
             for (int i = 0, imax = tweens.Count; i < imax; ++i)
             {
-                if (tweens[i].target == transform)
+                if (tweens[i].target != null)
                 {
                     FinishTween(tweens[i]);
                 }
             }
         }
+
+        tweens.Clear();
     }
 
     public void RemoveTween(Tween tween)
@@ -306,10 +307,11 @@ public class TweenManager : MonoBehaviour
 
     /// <summary>
     /// This forces end values immediately; the tween stays in the list and completes as Once on the
-    /// next update.
+    /// next update, without waiting for a delay.
     /// </summary>
     public void FinishTween(Tween tween)
     {
+        tween.delay = 0;
         tween.timer = tween.lifetime;
         tween.direction = 1;
         tween.repeatMode = Tween.RepeatMode.Once;
