@@ -86,6 +86,9 @@ public class BoardTests
         Assert.Equal(1, Piece(2).GetTier());
         Assert.Equal(0, Piece(1).GetTier());
         Assert.False(Game.Visible(Type.NewSushiDiscovered));
+
+        Game.Slots[1].SetItem(Piece(1));
+        Assert.Equal(0, Piece(1).GetTier());
     }
 
     [Fact]
@@ -110,6 +113,10 @@ public class BoardTests
         Game.Run("tap Board/Slots/0");
         Assert.False(Piece(0).IsOnBelt());
         Assert.Equal(1, ConveyorBelt.GetInstance().GetItemsNum());
+
+        ConveyorBelt.GetInstance().CleanUp();
+        Game.Run("wait 0.2");
+        Assert.True(ConveyorBelt.GetInstance().CanAddItem() && ConveyorBelt.GetInstance().GetItemsNum() == 0);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using SuperSushiMerge;
 using UnityEngine;
@@ -80,6 +81,20 @@ public class BonusTests
                 Game.Run("wait 30");
         }
         Assert.True(Game.Active(path));
+    }
+
+    [Fact]
+    public void RareObjectUnlockedDuringTheTutorialComesOnceItEnds()
+    {
+        Game.Start();
+        var config = (SuperSushiMergeEconomyConfig)typeof(EconomyManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EconomyManager.GetInstance());
+        config.rareObjectsUnlockTier = 0;
+
+        Game.Run("wait 61");
+        PlayerPrefs.SetInt(Reg.PREFS_KEY_TUTORIAL_FINISHED, 1);
+        Game.Run("wait 1");
+
+        Assert.True(Game.Active("Ufo/UfoShip"));
     }
 
     [Fact]

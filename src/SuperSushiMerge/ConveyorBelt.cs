@@ -352,9 +352,9 @@ namespace SuperSushiMerge
         {
             for (int i = 0; i < items.Count; ++i)
             {
-                // Objects are destroyed but the items list keeps its entries.
                 Destroy(items[i].transform.gameObject);
             }
+            items.Clear();
 
             UpdateSlotsVisuals();
         }

@@ -248,7 +248,8 @@ namespace SuperSushiMerge
         private void SpawnRareObject()
         {
             // There is an even chance of a UFO or a coins bag. The bag does not appear before the
-            // tutorial is done or while it is already active, yet rareObjectExists is still set.
+            // tutorial is done or while it is already active; then nothing is marked as spawned
+            // and the next frame picks again.
             bool spawnUfo = Random.Range(0f, 1f) >= 0.5f;
             if (spawnUfo)
             {
@@ -257,6 +258,10 @@ namespace SuperSushiMerge
             else
             {
                 SpawnCoinsBag();
+                if (!coinsBag.activeSelf)
+                {
+                    return;
+                }
             }
 
             OnRareObjectSpawned();

@@ -46,6 +46,7 @@ namespace SuperSushiMerge
 			if (piece != null)
 			{
 				item.FreeFromParentSlot();
+				item = piece;
 				item.transform.SetParent(itemContainer);
 				item.transform.localScale = Vector3.one;
 				item.transform.localPosition = Vector3.zero;
