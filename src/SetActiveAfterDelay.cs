@@ -11,8 +11,8 @@ public class SetActiveAfterDelay : MonoBehaviour
 
 	void Update ()
 	{
-		// Fires once until Reset rearms it.
-		if (timer >= delay)
+		// Fires once until Reset rearms it; a delay of zero or less fires on the first frame.
+		if (timer >= delay && timer > 0)
 			return;
 
 		// Unscaled time keeps counting while Time.timeScale is zero.

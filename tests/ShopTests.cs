@@ -95,7 +95,8 @@ public class ShopTests
         Assert.InRange(timer.GetSecondsLeft(), 179, 180);
         Game.Run("tap Popups/Shop/panelGiftBox/buttonGet", "tap Popups/Shop/panelGiftBox/buttonWatchAd");
         Assert.InRange(timer.GetSecondsLeft(), 89, 90);
-        Game.Run("tap Popups/Shop/panelGiftBox/buttonWatchAd");
+        Assert.False(Game.Active("Popups/Shop/panelGiftBox/buttonWatchAd"));
+        Game.Run("tap Popups/Shop/buttonClose", "tap HUD/buttonShop", "tap Popups/Shop/panelGiftBox/buttonWatchAd", "tap Popups/Shop/buttonClose", "tap HUD/buttonShop");
         Assert.False(Game.Active("Popups/Shop/panelGiftBox/buttonWatchAd"));
         Game.Run("tap Popups/Shop/panelGiftBox/buttonGetNow");
 

@@ -23,8 +23,8 @@ namespace SuperSushiMerge
                 // duplicates are reported as errors.
                 if(cdTimers[i].prefsKeyLastTime == this.prefsKeyLastTime)
                 {
-                    string selfName = string.Empty + this.transform.parent.name + "/" + this.gameObject.name;
-                    string otherTimerName = string.Empty + cdTimers[i].transform.name + "/" + cdTimers[i].gameObject.name;
+                    string selfName = string.Empty + this.transform.parent?.name + "/" + this.gameObject.name;
+                    string otherTimerName = string.Empty + cdTimers[i].transform.parent?.name + "/" + cdTimers[i].gameObject.name;
                     Debug.LogError("There are at least two CountdownTimers using the same prefs key. (" + selfName + " and " + otherTimerName + ")");
                 }
             }

@@ -120,7 +120,7 @@ namespace SuperSushiMerge
                     TweenManager.GetInstance().AddTween(textTimer.transform, Tween.Type.Scale, Vector3.one, Vector3.one * 1.2f,
                         countdownAnimSpeed, Tween.InterpolationType.Smooth, Tween.RepeatMode.Once, 0.0f, this.StartCountdownTween);
                 }
-                adEnabled = true;
+                adEnabled = false;
             }
         }
 

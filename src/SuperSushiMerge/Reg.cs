@@ -138,7 +138,7 @@ namespace SuperSushiMerge
 		{
 			if (HApi.Utils != null)
 			{
-				HApi.Utils.SendAnalyticsEvent("happy_hour", new AnalyticsParamData("amount", amount.ToString()));
+				HApi.Utils.SendAnalyticsEvent("passive_income_claimed", new AnalyticsParamData("amount", amount.ToString()));
 			}
 		}
 

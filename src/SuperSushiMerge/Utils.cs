@@ -183,7 +183,8 @@ public class Utils : MonoBehaviour
 
     //converts times in seconds to HH:MM:SX format 
     public static String FormatTime(int time, bool showHours = true) {
-        int hours = time / 3600;
+        // Without the hours display the minutes count the whole time.
+        int hours = showHours ? time / 3600 : 0;
         time -= (hours * 3600);
         int minutes = time / 60;
         time -= minutes * 60;
