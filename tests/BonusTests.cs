@@ -1,4 +1,3 @@
-using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using SuperSushiMerge;
 using UnityEngine;
@@ -87,8 +86,7 @@ public class BonusTests
     public void RareObjectUnlockedDuringTheTutorialComesOnceItEnds()
     {
         Game.Start();
-        var config = (SuperSushiMergeEconomyConfig)typeof(EconomyManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EconomyManager.GetInstance());
-        config.rareObjectsUnlockTier = 0;
+        Game.EconomyConfig.rareObjectsUnlockTier = 0;
 
         Game.Run("wait 61");
         PlayerPrefs.SetInt(Reg.PREFS_KEY_TUTORIAL_FINISHED, 1);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using HFramework.API;
 using SuperSushiMerge;
@@ -89,6 +90,9 @@ public static class Game
         Assert.Empty(Player.Exceptions);
         return output.ToString();
     }
+
+    /// <summary>The economy config that the running scene loaded, for a test to change.</summary>
+    public static SuperSushiMergeEconomyConfig EconomyConfig => (SuperSushiMergeEconomyConfig)typeof(EconomyManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(EconomyManager.GetInstance());
 
     public static Slot[] Slots => SlotsManager.GetInstance().GetSlots();
 

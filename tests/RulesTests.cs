@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using SuperSushiMerge;
 using UnityEngine;
 using UnityEngine.UI;
@@ -220,8 +219,7 @@ public class RulesTests
         Assert.Equal(3f, economy.GetHappyHourMultiplierForTime(241));
         Assert.Equal(6f, economy.GetHappyHourMultiplierForTime(99999));
         Assert.Equal(0.5f, economy.GetShopDiscountPercentForAd());
-        var config = (SuperSushiMergeEconomyConfig)typeof(EconomyManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(economy);
-        config.shopDiscountPercentForAd = 0.3f;
+        Game.EconomyConfig.shopDiscountPercentForAd = 0.3f;
         Assert.Equal(0.3f, economy.GetShopDiscountPercentForAd());
     }
 

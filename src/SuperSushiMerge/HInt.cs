@@ -297,7 +297,10 @@ namespace SuperSushiMerge
             }
             result.Trim();
             // A zero product has no sign.
-            result.isPositive |= result.maxIndex == 1 && result.values[0] == 0;
+            if (result.maxIndex == 1 && result.values[0] == 0)
+            {
+                result.isPositive = true;
+            }
 
             return result;
         }
