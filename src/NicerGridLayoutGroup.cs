@@ -18,7 +18,7 @@ public class NicerGridLayoutGroup: MonoBehaviour
 	{
 		// The layout is rebuilt only when the number of active children changes; toggling
 		// debugToggle in the inspector forces a rebuild.
-		int nextChild = GetActiveChildren().Count;
+		int activeChildCount = GetActiveChildren().Count;
 
 		if (debugToggle)
 		{
@@ -27,10 +27,10 @@ public class NicerGridLayoutGroup: MonoBehaviour
 		}
 
 		//if childs have changed
-		if (nextChild != lastChildCount)
+		if (activeChildCount != lastChildCount)
 			UpdateLayout();
 
-		lastChildCount = nextChild;
+		lastChildCount = activeChildCount;
 	}
 
 	void UpdateLayout ()

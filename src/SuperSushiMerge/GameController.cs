@@ -122,8 +122,8 @@ namespace SuperSushiMerge
         {
             if (TutorialManager.GetInstance().IsTutorialCompleted() && !coinsBag.activeSelf)
             {
-                var conveyorBeltTransform = ConveyorBelt.GetInstance().beltControlPoints;
-                coinsBag.transform.position = conveyorBeltTransform[Random.Range(0, conveyorBeltTransform.Length)];
+                var beltControlPoints = ConveyorBelt.GetInstance().beltControlPoints;
+                coinsBag.transform.position = beltControlPoints[Random.Range(0, beltControlPoints.Length)];
                 coinsBag.SetActive(true);
             }
         }
@@ -379,7 +379,7 @@ namespace SuperSushiMerge
 
                 
 
-                for (int i2 = 0; i2 < boxesToSpawn; i2++)
+                for (int box = 0; box < boxesToSpawn; box++)
                 {
                     if (!IsSpawnSlotAvailable())
                     {

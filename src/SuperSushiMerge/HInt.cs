@@ -613,8 +613,8 @@ namespace SuperSushiMerge
             // Decimals fill the display to three digits: a one-digit head gets two decimals, a
             // two-digit head gets one, a three-digit head none. Decimals that are all zero are
             // left out.
-            int GAP = MaxDigits - result.Length;
-            if (GAP == 1)
+            int gap = MaxDigits - result.Length;
+            if (gap == 1)
             {
                 string temp = string.Format(".{0:0}", values[maxIndex - 2] / 100);
                 if (temp != ".0")
@@ -622,7 +622,7 @@ namespace SuperSushiMerge
                     result.Append(temp);
                 }
             }
-            else if (GAP == 2)
+            else if (gap == 2)
             {
                 string temp = string.Format(".{0:00}", values[maxIndex - 2] / 10);
                 if (temp != ".00")

@@ -41,11 +41,11 @@ namespace SuperSushiMerge
 			}
 		}
 
-		public static void LogEventWatchedHappyHourAd(int currentLevel)
+		public static void LogEventWatchedHappyHourAd(int numberOfAds)
 		{
 			if (HApi.Utils != null)
 			{
-				HApi.Utils.SendAnalyticsEvent("happy_hour", new AnalyticsParamData("number_of_ads", currentLevel));
+				HApi.Utils.SendAnalyticsEvent("happy_hour", new AnalyticsParamData("number_of_ads", numberOfAds));
 			}
 		}
 

@@ -92,13 +92,13 @@ namespace SuperSushiMerge
 			// Buy it
 			if (GameController.GetInstance().SpendMoney(price))
 			{
-				SushiBox piece = GameController.GetInstance().SpawnSushiBox(tier);
+				SushiBox box = GameController.GetInstance().SpawnSushiBox(tier);
 
 				// Check if we can still upgrade and we have no more money
-				bool canUpgrade = piece.CanBeUpgraded(3) && !GameController.GetInstance().HasMoney(price) && (EconomyManager.GetInstance().IsHardCurrencyEnabled() || AdManager.GetInstance().IsAdAvailable());
+				bool canUpgrade = box.CanBeUpgraded(3) && !GameController.GetInstance().HasMoney(price) && (EconomyManager.GetInstance().IsHardCurrencyEnabled() || AdManager.GetInstance().IsAdAvailable());
 				if (canUpgrade)
 				{
-					PopupsManager.GetInstance().ShowPopupLevelUpSushiFromShop(piece);
+					PopupsManager.GetInstance().ShowPopupLevelUpSushiFromShop(box);
 				}
 
 				// Check Special Sushi

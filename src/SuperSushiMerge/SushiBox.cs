@@ -68,9 +68,9 @@ namespace SuperSushiMerge
 
 		public bool CanBeUpgraded(int tiersToUpgrade = 1)
 		{
-			int maxLevel = SlotsManager.GetInstance().GetMaxSushiTier();
+			int maxSushiTier = SlotsManager.GetInstance().GetMaxSushiTier();
 			// Boxes can rise only as far as the shop allows for the highest tier on the board.
-			return EconomyManager.GetInstance().GetMaxShopTier(maxLevel) >= tier + tiersToUpgrade;
+			return EconomyManager.GetInstance().GetMaxShopTier(maxSushiTier) >= tier + tiersToUpgrade;
 		}
 	}
 }

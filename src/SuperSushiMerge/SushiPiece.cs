@@ -376,8 +376,8 @@ namespace SuperSushiMerge
 
 		public bool CanBeUpgraded()
 		{
-			int maxLevel = SlotsManager.GetInstance().GetMaxSushiTier();
-			return EconomyManager.GetInstance().GetMaxShopTier(maxLevel) > tier;
+			int maxSushiTier = SlotsManager.GetInstance().GetMaxSushiTier();
+			return EconomyManager.GetInstance().GetMaxShopTier(maxSushiTier) > tier;
 		}
 
 		public void Upgrade()

@@ -80,9 +80,9 @@ public class Utils : MonoBehaviour
 
         scene.GetRootGameObjects(rootGameObjects);
 
-        foreach (GameObject GAMEOBJECT in rootGameObjects)
+        foreach (GameObject rootGameObject in rootGameObjects)
         {
-            GameObject returnGameObject = FindInChildrenIncludingInactive(GAMEOBJECT, name);
+            GameObject returnGameObject = FindInChildrenIncludingInactive(rootGameObject, name);
             if (returnGameObject)
             {
                 return returnGameObject;
