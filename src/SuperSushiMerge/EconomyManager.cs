@@ -139,7 +139,7 @@ namespace SuperSushiMerge
 			// and is cut down to a whole number.
 			for (int i = 1; i <= sushiBuyCount[tier]; i++)
 			{
-				price = (ulong)((float)(price) * config.shopPriceIncreaseFactor);
+				price = (ulong)(price * config.shopPriceIncreaseFactor);
 			}
 			return price;
 		}

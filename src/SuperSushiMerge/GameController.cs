@@ -375,10 +375,6 @@ namespace SuperSushiMerge
                 // moment no free slot is left.
                 int boxesToSpawn = secondsInactive / 10;
 
-                int maxSushiTier = SlotsManager.GetInstance().GetMaxSushiTier();
-
-                
-
                 for (int box = 0; box < boxesToSpawn; box++)
                 {
                     if (!IsSpawnSlotAvailable())
@@ -503,7 +499,7 @@ namespace SuperSushiMerge
             int rand = Random.Range(tierMin, tierMax);
             rand = Mathf.Clamp(rand, 1, EconomyManager.GetInstance().GetMaxSushiTier());
 
-            SushiBox spawnedBox = SpawnSushiBox(null,SushiBox.Type.Premium, rand);
+            SpawnSushiBox(null,SushiBox.Type.Premium, rand);
         }
 
         public bool IsSpawnSlotAvailable()

@@ -7,6 +7,5 @@ namespace SuperSushiMerge
     /// </summary>
     public class Popup : MonoBehaviour
     {
-        public Popup() { }
     }
 }

@@ -37,7 +37,7 @@ namespace SuperSushiMerge {
             int activeAdsNum = GetActiveAdsNum();
             // Fill ratio of ads currently stacked; reaching 1 means the cap is hit and the ad
             // button is replaced by the no-ads layout.
-            adsProgress = (float)activeAdsNum / (float)EconomyManager.GetInstance().GetHappyHourMaxAds();
+            adsProgress = (float)activeAdsNum / EconomyManager.GetInstance().GetHappyHourMaxAds();
             imageAdsProgress.fillAmount = adsProgress;
 
             if(isActive) {
@@ -79,7 +79,7 @@ namespace SuperSushiMerge {
         private int GetActiveAdsNum() {
             int secondsLeft = HappyHourManager.GetInstance().GetSecondsLeft();
             int secondsPerAd = EconomyManager.GetInstance().GetHappyHourTime();
-            return (Mathf.CeilToInt((float)secondsLeft / (float)secondsPerAd));
+            return (Mathf.CeilToInt((float)secondsLeft / secondsPerAd));
         }
     }
 }

@@ -65,7 +65,7 @@ namespace SuperSushiMerge {
             if(GameController.GetInstance().SpendMoneyHard((ulong)cost, true)) {
                 // The multiplied reward is handed to the free-coins popup instead of being added
                 // here; this popup then hides.
-                PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)((float)money * EconomyManager.GetInstance().GetWelcomeBackHardCurrencyMultiplier()));
+                PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)(money * EconomyManager.GetInstance().GetWelcomeBackHardCurrencyMultiplier()));
                 OfflineTimer.SetTimeConsumed(true);
                 HappyHourManager.GetInstance().SetInactiveSecondsConsumed();
                 PopupsManager.GetInstance().HidePopup(this);
@@ -103,7 +103,7 @@ namespace SuperSushiMerge {
         /// </summary>
         private void OnAdFinished(bool success) {
             if(success) {
-                PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)((float)money * EconomyManager.GetInstance().GetWelcomeBackAdMultiplier()));
+                PopupsManager.GetInstance().ShowFreeCoinsPopup(money, (ulong)(money * EconomyManager.GetInstance().GetWelcomeBackAdMultiplier()));
                 OfflineTimer.SetTimeConsumed(true);
                 HappyHourManager.GetInstance().SetInactiveSecondsConsumed();
             }else {

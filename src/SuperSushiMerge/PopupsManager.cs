@@ -67,7 +67,6 @@ namespace SuperSushiMerge {
         /// The manager object itself is activated first so the child popup can be visible.
         /// </summary>
         public void ShowPopup(Popup popup) {
-            bool anotherAlreadyVisible = (GetVisiblePopup() == popup);
             gameObject.SetActive(true);
             popup.gameObject.SetActive(true);
         }
@@ -166,7 +165,7 @@ namespace SuperSushiMerge {
             int maxShopTier = EconomyManager.GetInstance().GetMaxShopTier(maxSushiTier);
             ulong sushiValue = (ulong)EconomyManager.GetInstance().GetSushiValuePerSecond(maxShopTier) * EconomyManager.GetInstance().GetShopFreeCoinsMultiplier();
 
-            ulong value = (ulong)((float)sushiValue * EconomyManager.GetInstance().GetCoinsBagScaledValueFraction());
+            ulong value = (ulong)(sushiValue * EconomyManager.GetInstance().GetCoinsBagScaledValueFraction());
 
             PopupCoinsBag popup = popups[(int)Type.BagCoins].GetComponent<PopupCoinsBag>();
             popup.Setup(value);

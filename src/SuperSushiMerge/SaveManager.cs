@@ -97,7 +97,7 @@ namespace SuperSushiMerge
 					{	SushiPiece p = GameController.GetInstance().SpawnSushi(slots[i]);
 						p.SetTier(save.slotTiers[i]);
 						p.SetOnBelt(save.itemOnBelt[i]);
-						p.SetBeltProgress((float)i / (float)slots.Length);
+						p.SetBeltProgress((float)i / slots.Length);
 					}
 					else if (save.slotBoxType[i] >= 0)
 					{	GameController.GetInstance().SpawnSushiBox(slots[i], (SushiBox.Type)save.slotBoxType[i], save.slotBoxTier[i]);

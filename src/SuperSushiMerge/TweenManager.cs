@@ -17,8 +17,6 @@ public class TweenManager : MonoBehaviour
 
     List<Tween> tweens;
 
-    public TweenManager() { }
-
 
     public static TweenManager GetInstance()
     {
@@ -442,8 +440,8 @@ public class TweenManager : MonoBehaviour
         // and t covers the whole path.
         int numSections = pts.Length - 3;
         // Clamping keeps t = 1 on the last section with u = 1 instead of indexing past the array.
-        int currPt = Mathf.Min(Mathf.FloorToInt(t * (float)numSections), numSections - 1);
-        float u = t * (float)numSections - (float)currPt;
+        int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+        float u = t * numSections - currPt;
 
         Vector3 a = pts[currPt];
         Vector3 b = pts[currPt + 1];

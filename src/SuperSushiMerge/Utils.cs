@@ -7,8 +7,6 @@ namespace SuperSushiMerge
 {
 public class Utils : MonoBehaviour
 {
-    public Utils() { }
-
     // AccessTools.FindObjectsOfTypeAll from Zenject
     public static List<T> FindObjectsOfTypeAll<T>(List<T> results = null)
     {
