@@ -43,7 +43,7 @@ namespace SuperSushiMerge
 			
 			// Buy counts exist for tiers 0 to 99 only, and a higher tier passed to OnSushiBought
 			// or GetSushiPrice goes out of range.
-			sushiBuyCount = new int[100];
+			sushiBuyCount = new int[Reg.MAX_SUSHI_TIERS];
 			for (int i = 0; i < sushiBuyCount.Length; i++)
 			{
 				sushiBuyCount[i] = 0;

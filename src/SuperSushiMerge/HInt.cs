@@ -37,7 +37,7 @@ namespace SuperSushiMerge
         /// Alphabetic suffixes start after the named ones (k, m, b, t) and cover two letters, 26 *
         /// 26 = 676 ranks, from "aa" upward.
         /// </summary>
-        private const int LastGeneratedSuffix = 26 * 26 + FirstGeneratedSuffix;
+        private const int LastGeneratedSuffix = AlphabetLength * AlphabetLength + FirstGeneratedSuffix;
         private const int AlphabetLength = 26;
         private const int LetterACode = 97;
         private bool isPositive;
@@ -55,9 +55,9 @@ namespace SuperSushiMerge
             values = new short[maxIndex];
             values[0] = (short)(value % DigitBound);
             int i = 1;
-            while(value >= 1000)
+            while(value >= DigitBound)
             {
-                value /= 1000;
+                value /= DigitBound;
                 values[i] = (short)(value % DigitBound);
                 i++;
             }
@@ -371,7 +371,7 @@ namespace SuperSushiMerge
             for (int position = value.Length; position >= 0; position -= MaxDigits)
             {
 
-                int beginning = Math.Max(position - 3, 0);
+                int beginning = Math.Max(position - MaxDigits, 0);
                 int end = position;
                 string s = value.Substring(beginning, end - beginning);
                 try
@@ -528,7 +528,7 @@ namespace SuperSushiMerge
 
         private static double GetNext3DecimalPlaces(double value)
         {
-            return (value - (int)value) * 1000;
+            return (value - (int)value) * DigitBound;
         }
 
         /**

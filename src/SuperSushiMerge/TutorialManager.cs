@@ -228,7 +228,7 @@ namespace SuperSushiMerge
 		private void DetermineCurrentStep()
 		{
 			// Once set, the flag makes the tutorial finished for good, whatever the board holds.
-			if (PlayerPrefs.GetInt("tutorial_finished") != 0)
+			if (PlayerPrefs.GetInt(Reg.PREFS_KEY_TUTORIAL_FINISHED) != 0)
 			{
 				currentStep = Step.Finished;
 				return;
@@ -337,7 +337,7 @@ namespace SuperSushiMerge
 			// Any state that matches no step ends the tutorial and saves that, so the flag is
 			// written only here.
 			currentStep = Step.Finished;
-			PlayerPrefs.SetInt("tutorial_finished", 1);
+			PlayerPrefs.SetInt(Reg.PREFS_KEY_TUTORIAL_FINISHED, 1);
 		}
 
 		/// <summary>
