@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Type = SuperSushiMerge.PopupsManager.Type;
 
-/// <summary>Jobs 3 to 8: boxes, the sushi button, merging, moving, the belt and the trash bin.</summary>
+/// <summary>Boxes, the sushi button, merging, moving, the belt and the trash bin.</summary>
 public class BoardTests
 {
     static SushiPiece Piece(int slot) => Game.Slots[slot].GetSushiPiece();

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Type = SuperSushiMerge.PopupsManager.Type;
 
-/// <summary>Jobs 12 to 14: happy hour, offline income and the rare objects.</summary>
+/// <summary>Happy hour, offline income and the rare objects.</summary>
 public class BonusTests
 {
     static GameController Game_ => GameController.GetInstance();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 26: the game's small components, each in a small scene of its own.</summary>
+/// <summary>The game's small components, each in a small scene of its own.</summary>
 public class ComponentTests
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Interpolation = SuperSushiMerge.Tween.InterpolationType;
 
-/// <summary>Jobs 21 to 25: HInt, Utils, TweenManager, CountdownTimer and EconomyManager's rules.</summary>
+/// <summary>HInt, Utils, TweenManager, CountdownTimer and EconomyManager's rules.</summary>
 public class RulesTests
 {
     static HInt Parse(string text)

@@ -7,7 +7,7 @@ using Xunit;
 using Assets.SimpleAndroidNotifications;
 using Type = SuperSushiMerge.PopupsManager.Type;
 
-/// <summary>Jobs 15 to 20: ads, saves, analytics, notifications, the dev menu and Tapjoy.</summary>
+/// <summary>Ads, saves, analytics, notifications, the dev menu and Tapjoy.</summary>
 public class ServiceTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Type = SuperSushiMerge.PopupsManager.Type;
 
-/// <summary>Jobs 9 to 11: the HUD, the coin shop and the hard-currency shop.</summary>
+/// <summary>The HUD, the coin shop and the hard-currency shop.</summary>
 public class ShopTests
 {
     static ShopItem Item(int tier) => Player.FindPath("Popups/Shop/scrollboxContent/" + tier).GetComponent<ShopItem>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Step = SuperSushiMerge.TutorialManager.Step;
 
-/// <summary>Jobs 1 and 2: the start, the tutorial and the idle hints after it.</summary>
+/// <summary>The start, the tutorial and the idle hints after it.</summary>
 public class TutorialTests
 {
     static Step Current => TutorialManager.GetInstance().GetCurrentStep();

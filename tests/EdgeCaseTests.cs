@@ -4,8 +4,8 @@ using SuperSushiMerge;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The slips mended: offline payout wrap, stuck check, last slot, zero money, x2 offline pay, hidden UFO, trash price, saving.</summary>
-public class FaultTests
+/// <summary>Edge cases of the rules: offline pay beside happy hour, a stuck board, the last slot, zero money, x2 offline pay, a hidden UFO, the trash price, saving.</summary>
+public class EdgeCaseTests
 {
     [Fact]
     public void OfflinePayoutCountsNoMoreHappyHourSecondsThanTheAbsence()
